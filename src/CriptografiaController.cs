@@ -1,0 +1,30 @@
+using WeltaTra.Domain.Helpers;
+using WeltaTra.Web.Models;
+using IronBug.Security;
+using System.Web.Http;
+
+namespace WeltaTra.Web.Api
+{
+    [AllowAnonymous]
+    [RoutePrefix("api/Criptografar")]
+    public class CriptografiaController : BaseApiController
+    {
+        [HttpGet]
+        [Route]
+        public IHttpActionResult Get([FromUri]BancoDadosViewModel vw)
+        {
+            var stringCriptografada = Settings.GerarStringConexaoCriptografada(vw.Server, vw.Banco, vw.Usuario, vw.Senha);
+            return Ok(stringCriptografada);
+        }
+
+        [HttpPost]
+        [Route]
+        public IHttpActionResult Post([FromUri]string chave)
+        {
+            return Ok(new
+            {
+                Chave = EncryptHelper.Encrypt(chave, Settings.CHAVE)
+            });
+        }
+    }
+}
