@@ -1,4 +1,3 @@
-using WeltaTra.Domain.Constants;
 using WeltaTra.Domain.Context;
 using WeltaTra.Domain.Helpers;
 using WeltaTra.Domain.Models;

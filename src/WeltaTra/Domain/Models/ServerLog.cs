@@ -1,0 +1,11 @@
+using System;
+
+namespace WeltaTra.Domain.Models
+{
+    public class ServerLog
+    {
+        public int Id { get; set; }
+        public DateTime Data { get; set; }
+        public string TextoLog { get; set; }
+    }
+}

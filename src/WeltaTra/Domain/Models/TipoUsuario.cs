@@ -1,0 +1,9 @@
+namespace WeltaTra.Domain.Models
+{
+    public enum TipoUsuario
+    {
+        Aplicativo,
+        Empresa,
+        Administrador
+    }
+}

@@ -1,0 +1,16 @@
+// Parte da biblioteca IronBug, que nenhum registro de pacotes serve: refeita a partir do que o programa usa.
+using AutoMapper;
+using IronBug.Injection;
+
+namespace IronBug.Mappers
+{
+    public static class AutoMapperHelper
+    {
+        internal static IMapper Mapper => Injector.Container.GetInstance<IMapper>();
+
+        public static Mapping<TSource> Map<TSource>(this TSource source)
+        {
+            return new Mapping<TSource>(source);
+        }
+    }
+}

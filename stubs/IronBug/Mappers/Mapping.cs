@@ -1,0 +1,18 @@
+// Parte da biblioteca IronBug, que nenhum registro de pacotes serve: refeita a partir do que o programa usa.
+namespace IronBug.Mappers
+{
+    public class Mapping<TSource>
+    {
+        private readonly TSource _source;
+
+        public Mapping(TSource source)
+        {
+            _source = source;
+        }
+
+        public TDestination To<TDestination>()
+        {
+            return AutoMapperHelper.Mapper.Map<TSource, TDestination>(_source);
+        }
+    }
+}
