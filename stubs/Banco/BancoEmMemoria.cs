@@ -1,18 +1,20 @@
-// Substituto do banco de dados (SQL Server) para quando não há string de conexão configurada:
-// carrega as linhas de um arquivo JSON e as guarda em memória.
+// Substituto do banco de dados, sem string de conexão: as linhas do arquivo JSON, em memória.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.IO;
 using System.Linq;
+using System.Data.Entity;
 using System.Reflection;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using WeltaTra.Domain.Context;
 using WeltaTra.Domain.Models;
 
 namespace WeltaTra.Banco
 {
-    public class BancoEmMemoria
+    public class BancoEmMemoria : IWeltaTraContext
     {
         private static readonly MethodInfo _clonar = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly Dictionary<Type, List<object>> _tabelas = new Dictionary<Type, List<object>>();
@@ -24,8 +26,19 @@ namespace WeltaTra.Banco
                 var tipo = typeof(Usuario).Assembly.GetType(typeof(Usuario).Namespace + "." + tabela.Name);
                 Tabela(tipo).AddRange(tabela.Value.Select(linha => linha.ToObject(tipo)));
             }
-            Salvar();
+            SaveChanges();
         }
+
+        public IDbSet<Usuario> Usuarios => Conjunto<Usuario>();
+        public IDbSet<Cliente> Clientes => Conjunto<Cliente>();
+        public IDbSet<Empresa> Empresas => Conjunto<Empresa>();
+        public IDbSet<Idoso> Idosos => Conjunto<Idoso>();
+        public IDbSet<Pulseira> Pulseiras => Conjunto<Pulseira>();
+        public IDbSet<Localizacao> Localizacoes => Conjunto<Localizacao>();
+        public IDbSet<Monitoramento> Monitoramentos => Conjunto<Monitoramento>();
+        public IDbSet<Notificacao> Notificacoes => Conjunto<Notificacao>();
+        public IDbSet<Configuracao> Configuracoes => Conjunto<Configuracao>();
+        public IDbSet<ServerLog> ServerLogs => Conjunto<ServerLog>();
 
         internal List<object> Tabela(Type tipo)
         {
@@ -42,7 +55,17 @@ namespace WeltaTra.Banco
             return (int)linha.GetType().GetProperty("Id").GetValue(linha);
         }
 
-        internal int Salvar()
+        private IDbSet<T> Conjunto<T>() where T : class
+        {
+            return new ConjuntoEmMemoria<T>(this);
+        }
+
+        public Task<int> SaveChangesAsync()
+        {
+            return Task.FromResult(SaveChanges());
+        }
+
+        public int SaveChanges()
         {
             var novas = 0;
             foreach (var linhas in _tabelas.Values)

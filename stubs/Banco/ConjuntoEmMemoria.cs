@@ -1,7 +1,5 @@
-// Substituto do banco de dados: uma tabela do BancoEmMemoria vista como o IDbSet do EF6.
+// Substituto do banco de dados: uma tabela vista como IDbSet.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
 using System.Linq;
@@ -9,21 +7,19 @@ using System.Linq.Expressions;
 
 namespace WeltaTra.Banco
 {
-    internal class ConjuntoEmMemoria<T> : IDbSet<T> where T : class
+    internal class ConjuntoEmMemoria<T> : ConsultaEmMemoria<T>, IDbSet<T> where T : class
     {
         private readonly BancoEmMemoria _banco;
 
         public ConjuntoEmMemoria(BancoEmMemoria banco)
+            : base(Expression.Constant(banco.Tabela(typeof(T)).OfType<T>().AsQueryable()))
         {
             _banco = banco;
         }
 
-        private List<object> Tabela => _banco.Tabela(typeof(T));
-        private IQueryable<T> Consulta => new ConsultaEmMemoria<T>(Expression.Constant(Tabela.OfType<T>().AsQueryable()));
-
         public IQueryable<T> AsNoTracking()
         {
-            return new ConsultaEmMemoria<T>(Expression.Constant(Tabela.OfType<T>().Select(x => (T)BancoEmMemoria.Copia(x)).AsQueryable()));
+            return new ConsultaEmMemoria<T>(Expression.Constant(this.AsEnumerable().Select(x => (T)BancoEmMemoria.Copia(x)).AsQueryable()));
         }
 
         public void AddOrUpdate(params T[] entities)
@@ -41,18 +37,18 @@ namespace WeltaTra.Banco
 
         public T Find(params object[] keyValues)
         {
-            return Tabela.OfType<T>().FirstOrDefault(x => Equals(BancoEmMemoria.Id(x), keyValues[0]));
+            return this.AsEnumerable().FirstOrDefault(x => Equals(BancoEmMemoria.Id(x), keyValues[0]));
         }
 
         public T Add(T entity)
         {
-            Tabela.Add(entity);
+            _banco.Tabela(typeof(T)).Add(entity);
             return entity;
         }
 
         public T Remove(T entity)
         {
-            Tabela.Remove(entity);
+            _banco.Tabela(typeof(T)).Remove(entity);
             return entity;
         }
 
@@ -60,11 +56,5 @@ namespace WeltaTra.Banco
         public T Create() => throw new NotSupportedException();
         public TDerivedEntity Create<TDerivedEntity>() where TDerivedEntity : class, T => throw new NotSupportedException();
         public ObservableCollection<T> Local => throw new NotSupportedException();
-
-        public Expression Expression => Consulta.Expression;
-        public Type ElementType => typeof(T);
-        public IQueryProvider Provider => Consulta.Provider;
-        public IEnumerator<T> GetEnumerator() => Consulta.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -1,5 +1,4 @@
-// Substituto do banco de dados: consultas LINQ sobre as linhas em memória, com o que o EF6 oferece
-// além do LINQ (consultas assíncronas e DbFunctions).
+// Substituto do banco de dados: consultas em memória, assíncronas e com DbFunctions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,8 +11,10 @@ using System.Threading.Tasks;
 
 namespace WeltaTra.Banco
 {
-    internal class ConsultaEmMemoria<T> : IOrderedQueryable<T>
+    internal class ConsultaEmMemoria<T> : ExpressionVisitor, IOrderedQueryable<T>, IDbAsyncQueryProvider
     {
+        private static readonly IQueryProvider _linq = new object[0].AsQueryable().Provider;
+
         public ConsultaEmMemoria(Expression expression)
         {
             Expression = expression;
@@ -21,15 +22,9 @@ namespace WeltaTra.Banco
 
         public Expression Expression { get; }
         public Type ElementType => typeof(T);
-        public IQueryProvider Provider => ProvedorEmMemoria.Instancia;
-        public IEnumerator<T> GetEnumerator() => Provider.Execute<IEnumerable<T>>(Expression).GetEnumerator();
+        public IQueryProvider Provider => this;
+        public IEnumerator<T> GetEnumerator() => Execute<IEnumerable<T>>(Expression).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
-    internal class ProvedorEmMemoria : ExpressionVisitor, IDbAsyncQueryProvider
-    {
-        public static readonly ProvedorEmMemoria Instancia = new ProvedorEmMemoria();
-        private static readonly IQueryProvider _linq = new object[0].AsQueryable().Provider;
 
         public IQueryable CreateQuery(Expression expression)
         {
@@ -46,7 +41,7 @@ namespace WeltaTra.Banco
         protected override Expression VisitMethodCall(MethodCallExpression node)
         {
             var funcao = node.Method.DeclaringType != typeof(DbFunctions) ? null
-                : GetType().GetMethod(node.Method.Name, node.Method.GetParameters().Select(p => p.ParameterType).ToArray());
+                : typeof(ConsultaEmMemoria<T>).GetMethod(node.Method.Name, node.Method.GetParameters().Select(p => p.ParameterType).ToArray());
             return funcao == null ? base.VisitMethodCall(node) : Expression.Call(funcao, Visit(node.Arguments));
         }
 

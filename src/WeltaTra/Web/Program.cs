@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
@@ -24,9 +23,10 @@ namespace WeltaTra.Web
 
             while (true)
             {
+                var contexto = listener.GetContext();
                 try
                 {
-                    Atender(listener.GetContext(), servidor).Wait();
+                    Atender(contexto, servidor).Wait();
                 }
                 catch (Exception erro)
                 {
@@ -37,16 +37,13 @@ namespace WeltaTra.Web
 
         private static async Task Atender(HttpListenerContext contexto, HttpMessageInvoker servidor)
         {
-            var requisicao = new HttpRequestMessage(new HttpMethod(contexto.Request.HttpMethod), contexto.Request.Url);
-            if (contexto.Request.HasEntityBody)
-                requisicao.Content = new StreamContent(contexto.Request.InputStream);
-
-            foreach (var nome in contexto.Request.Headers.AllKeys)
-            {
-                var valores = contexto.Request.Headers.GetValues(nome);
-                if (!requisicao.Headers.TryAddWithoutValidation(nome, valores))
-                    requisicao.Content?.Headers.TryAddWithoutValidation(nome, valores);
-            }
+            var pedido = contexto.Request;
+            var requisicao = new HttpRequestMessage(new HttpMethod(pedido.HttpMethod), pedido.Url);
+            if (pedido.HasEntityBody)
+                requisicao.Content = new StreamContent(pedido.InputStream);
+            foreach (var nome in pedido.Headers.AllKeys)
+                if (!requisicao.Headers.TryAddWithoutValidation(nome, pedido.Headers.GetValues(nome)))
+                    requisicao.Content?.Headers.TryAddWithoutValidation(nome, pedido.Headers.GetValues(nome));
 
             using (var resposta = await servidor.SendAsync(requisicao, CancellationToken.None))
             {
@@ -54,19 +51,10 @@ namespace WeltaTra.Web
                 foreach (var cabecalho in resposta.Headers)
                     foreach (var valor in cabecalho.Value)
                         contexto.Response.AppendHeader(cabecalho.Key, valor);
-
-                var corpo = new byte[0];
-                if (resposta.Content != null)
-                {
-                    contexto.Response.ContentType = resposta.Content.Headers.ContentType?.ToString();
-                    corpo = await resposta.Content.ReadAsByteArrayAsync();
-                }
-                contexto.Response.ContentLength64 = corpo.Length;
-                await contexto.Response.OutputStream.WriteAsync(corpo, 0, corpo.Length);
+                contexto.Response.ContentType = resposta.Content?.Headers.ContentType?.ToString();
+                contexto.Response.Close(resposta.Content == null ? new byte[0] : await resposta.Content.ReadAsByteArrayAsync(), false);
             }
-
             requisicao.DisposeRequestResources();
-            contexto.Response.Close();
         }
     }
 }

@@ -32,16 +32,16 @@ namespace WeltaTra.Web
             var conexao = ConfigurationManager.ConnectionStrings["WeltaTra"]?.ConnectionString;
             if (string.IsNullOrEmpty(conexao))
             {
-                var banco = new BancoEmMemoria(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ArquivoDeDados"]));
-                container.Register<IWeltaTraContext>(() => new ContextoEmMemoria(banco), Lifestyle.Scoped);
+                var arquivo = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ArquivoDeDados"]);
+                container.RegisterSingleton<IWeltaTraContext>(new BancoEmMemoria(arquivo));
             }
             else
             {
                 container.Register<IWeltaTraContext>(() => new WeltaTraContext(conexao), Lifestyle.Scoped);
             }
 
-            container.Register<ISalvadorDeCliente, SalvadorDeCliente>(Lifestyle.Scoped);
-            container.Register<ISalvadorDeEmpresa, SalvadorDeEmpresa>(Lifestyle.Scoped);
+            container.Register<ISalvadorDeCliente, SalvadorDeCliente>();
+            container.Register<ISalvadorDeEmpresa, SalvadorDeEmpresa>();
             container.Register<ISessionService, SessionService>(Lifestyle.Scoped);
             container.RegisterSingleton(CriarMapeador());
             container.RegisterWebApiControllers(config);
@@ -54,7 +54,7 @@ namespace WeltaTra.Web
         {
             return new MapperConfiguration(cfg =>
             {
-                cfg.ShouldMapProperty = p => p.Name != nameof(Usuario.Senha);
+                cfg.ShouldMapProperty = p => p.Name != "Senha";
                 cfg.CreateMap<Usuario, UsuarioViewModel>().ReverseMap();
                 cfg.CreateMap<Usuario, UsuarioDaSessao>();
                 cfg.CreateMap<Cliente, ClienteViewModel>().ReverseMap();

@@ -1,4 +1,4 @@
-// Parte da biblioteca IronBug, que nenhum registro de pacotes serve: refeita a partir do que o programa usa.
+// Substituto da biblioteca IronBug.
 namespace IronBug.Pagination
 {
     public class QueryFilter

@@ -1,4 +1,4 @@
-// Parte da biblioteca IronBug, que nenhum registro de pacotes serve: refeita a partir do que o programa usa.
+// Substituto da biblioteca IronBug.
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -7,11 +7,9 @@ namespace IronBug.Security
 {
     public static class PasswordHelper
     {
-        private const int SaltSize = 16;
-
         public static string Encrypt(this string password)
         {
-            var salt = new byte[SaltSize];
+            var salt = new byte[16];
             using (var random = RandomNumberGenerator.Create())
                 random.GetBytes(salt);
             return Convert.ToBase64String(salt.Concat(Hash(password, salt)).ToArray());
@@ -23,7 +21,7 @@ namespace IronBug.Security
                 return false;
 
             var bytes = Convert.FromBase64String(hashedPassword);
-            return bytes.Skip(SaltSize).SequenceEqual(Hash(password, bytes.Take(SaltSize).ToArray()));
+            return bytes.Skip(16).SequenceEqual(Hash(password, bytes.Take(16).ToArray()));
         }
 
         private static byte[] Hash(string password, byte[] salt)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Security.Cryptography;
 using WeltaTra.Web.Models;
 
 namespace WeltaTra.Web.Services
@@ -11,10 +10,7 @@ namespace WeltaTra.Web.Services
 
         public static string Abrir(UsuarioDaSessao usuario)
         {
-            var bytes = new byte[32];
-            using (var aleatorio = RandomNumberGenerator.Create())
-                aleatorio.GetBytes(bytes);
-            var token = BitConverter.ToString(bytes).Replace("-", "");
+            var token = Guid.NewGuid().ToString("N");
             _sessoes[token] = usuario;
             return token;
         }

@@ -15,10 +15,7 @@ namespace WeltaTra.Web.Services
             var tokenRecebido = request.Headers.GetCookies(SessionService.Cookie).FirstOrDefault()?[SessionService.Cookie].Value;
             sessao.Token = tokenRecebido;
             if (sessao.Usuario != null)
-            {
-                var identidade = new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, sessao.Usuario.Id.ToString()) }, "Sessao");
-                request.GetRequestContext().Principal = new ClaimsPrincipal(identidade);
-            }
+                request.GetRequestContext().Principal = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, sessao.Usuario.Id.ToString()) }, "Sessao"));
 
             var resposta = await base.SendAsync(request, cancellationToken);
 
