@@ -76,7 +76,7 @@ namespace WeltaTra.Banco
                     novas++;
                 }
             }
-            foreach (var linha in _tabelas.Values.SelectMany(linhas => linhas))
+            foreach (var linha in _tabelas.Values.SelectMany(linhas => linhas).ToList())
             {
                 foreach (var navegacao in linha.GetType().GetProperties())
                 {
