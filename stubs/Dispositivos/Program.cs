@@ -1,4 +1,4 @@
-// Substituto do servidor das pulseiras (UrlApi): aceita as duas ordens do programa, mostra-as e responde 404 ao resto.
+// Substituto do servidor das pulseiras (UrlApi).
 using System;
 using System.IO;
 using System.Net;

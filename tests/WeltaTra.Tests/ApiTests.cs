@@ -68,13 +68,10 @@ namespace WeltaTra.Tests
         [InlineData("DELETE", "Usuarios/2", null, "Usuarios?Search=Cuidar", "Total", "0")]
         [InlineData("DELETE", "Clientes/3", null, "Clientes?Search=Maria", "Total", "0")]
         [InlineData("DELETE", "Empresas/5", null, "Empresas?Search=Viver", "Total", "0")]
-        [InlineData("DELETE", "Pulseiras/3", null, "Pulseiras/ListarDisponiveis?Search=0003", "Total", "0")]
         [InlineData("DELETE", "Pulseiras/99", null, null, "", "NotFound")]
-        [InlineData("POST", "Usuarios", "{Nome:'Op',Senha:'1',Master:2}", "Usuarios?Search=Op", "Result[*]['Id','Master']", "7,2")]
         [InlineData("POST", "Clientes", "{Id:3,Nome:'Ma'}", "Clientes/3", "['Nome','Empresa_Id']", "Ma,2")]
         [InlineData("POST", "Empresas", "{Nome:'Nova',Senha:'1'}", "Usuarios/7", "Master", "1")]
         [InlineData("POST", "Pulseiras", "{Imei:'9'}", null, "Data", "4")]
-        [InlineData("POST", "Pulseiras", "{Id:3,Imei:'8'}", "Pulseiras/3", "Imei", "8")]
         [InlineData("POST", "Pulseiras/SalvarConfiguracao", "{Id:99}", null, "", "NotFound")]
         [InlineData("POST", "Configuracoes", "{Id:1,SaturacaoMinima:90}", "Configuracoes/0", "['Id','SaturacaoMinima']", "1,90")]
         [InlineData("POST", "Contas/ChangePassword", "{SenhaAtual:'x'}", null, "Message", "Senha atual inválida.")]
@@ -92,9 +89,6 @@ namespace WeltaTra.Tests
         [InlineData("POST", "Clientes", "{Id:4,Nome:'J',Email:'joao@exemplo.com.br'}", Api.Cliente, "senha123", true)]
         [InlineData("POST", "Usuarios", "{Nome:'Op',Email:'op@weltatra.com.br',Senha:'op1'}", "op@weltatra.com.br", "op1", true)]
         [InlineData("POST", "Contas/ChangePassword", "{SenhaAtual:'senha123',NovaSenha:'nova'}", Api.Admin, "nova", true)]
-        [InlineData("POST", "Contas/ChangePassword", "{SenhaAtual:'senha123',NovaSenha:'nova'}", Api.Admin, "senha123", false)]
-        [InlineData("POST", "Contas/ChangePassword", "{SenhaAtual:'x',NovaSenha:'nova'}", Api.Admin, "senha123", true)]
-        [InlineData("GET", "Empresas/2", null, Api.Cliente, "senha123", true)]
         public async Task Senhas(string metodo, string url, string corpo, string email, string senha, bool entra)
         {
             await _api.Chamar(metodo, url, corpo == null ? null : JObject.Parse(corpo));

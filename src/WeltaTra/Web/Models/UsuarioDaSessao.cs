@@ -5,8 +5,6 @@ namespace WeltaTra.Web.Models
     public class UsuarioDaSessao
     {
         public int Id { get; set; }
-        public string Nome { get; set; }
-        public string Email { get; set; }
         public TipoUsuario Master { get; set; }
     }
 }
