@@ -5,7 +5,6 @@ using System.Web.Http;
 
 namespace WeltaTra.Web.Api
 {
-    [AllowAnonymous]
     [RoutePrefix("api/Criptografar")]
     public class CriptografiaController : BaseApiController
     {

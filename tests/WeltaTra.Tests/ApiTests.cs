@@ -30,7 +30,7 @@ namespace WeltaTra.Tests
         }
 
         [Theory]
-        [InlineData(null, "Usuarios?CurrentPage=1", "", "Unauthorized")]
+        [InlineData(null, "Criptografar", "", "Unauthorized")]
         [InlineData(null, "JsonUtil/ListEnums?typeName=ModoDeTrabalho", "[1].*", "2,Economia,Economia de bateria")]
         [InlineData(Api.Admin, "Usuarios?CurrentPage=1", "Result[*].Nome", "Administrador,Cuidar Bem Ltda,Viver Mais")]
         [InlineData(Api.Admin, "Usuarios/1", "['Nome','Senha']", "Administrador,")]
