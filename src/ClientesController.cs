@@ -60,7 +60,7 @@ namespace WeltaTra.Web.Api
         public IHttpActionResult Remove(int id)
         {
             var cliente = _context.Clientes.Find(id);
-            if (cliente == null)
+            if (cliente == null || _UsuarioSessao.Master == TipoUsuario.Empresa && cliente.Empresa_Id != _UsuarioSessao.Id)
                 return NotFound();
 
             cliente.Excluido = true;
@@ -73,6 +73,8 @@ namespace WeltaTra.Web.Api
         public IHttpActionResult Get(int id)
         {
             var cliente = _context.Clientes.AsNoTracking().FirstOrDefault(x => x.Id == id);
+            if (cliente == null || _UsuarioSessao.Master == TipoUsuario.Empresa && cliente.Empresa_Id != _UsuarioSessao.Id)
+                return NotFound();
             cliente.Senha = null;
             return Map<ClienteViewModel>(cliente);
         }        

@@ -58,7 +58,7 @@ namespace WeltaTra.Web.Api
         public IHttpActionResult Remove(int id)
         {
             var empresa = _context.Empresas.Find(id);
-            if (empresa == null)
+            if (empresa == null || _UsuarioSessao.Master == TipoUsuario.Empresa && id != _UsuarioSessao.Id)
                 return NotFound();
 
             empresa.Excluido = true;
@@ -72,6 +72,8 @@ namespace WeltaTra.Web.Api
         public IHttpActionResult Get(int id)
         {
             var empresa = _context.Empresas.AsNoTracking().FirstOrDefault(x => x.Id == id);
+            if (empresa == null || _UsuarioSessao.Master == TipoUsuario.Empresa && id != _UsuarioSessao.Id)
+                return NotFound();
             empresa.Senha = null;
             foreach (var item in empresa.Clientes)
             {                

@@ -95,6 +95,18 @@ namespace WeltaTra.Tests
             Assert.Equal(entra, (bool)(await _api.Entrar(email, senha))["Status"]);
         }
 
+        [Theory]
+        [InlineData("GET", "Clientes/4")]
+        [InlineData("GET", "Empresas/5")]
+        [InlineData("DELETE", "Clientes/4")]
+        [InlineData("DELETE", "Empresas/5")]
+        public async Task Empresa_NaoAlcancaOutra(string metodo, string url)
+        {
+            await _api.Entrar(Api.Empresa);
+            await _api.Chamar(metodo, url);
+            Assert.Equal(HttpStatusCode.NotFound, _api.Status);
+        }
+
         [Fact]
         public async Task ForgotPassword_DaUmaSenhaQueEntra()
         {
