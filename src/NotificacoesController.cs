@@ -70,7 +70,7 @@ namespace WeltaTra.Web.Api
 
             if (filter.Data.HasValue)
             {
-                if (filter.Data.Value.Hour > 0 && filter.Data.Value.Minute > 0)
+                if (filter.Data.Value.Hour > 0 || filter.Data.Value.Minute > 0)
                 {
                     qNotificacoes = qNotificacoes.Where(x => DbFunctions.DiffHours(x.Data, filter.Data) == 0 && DbFunctions.DiffMinutes(x.Data, filter.Data) == 0);
                 }

@@ -49,7 +49,7 @@ namespace WeltaTra.Tests
         [InlineData(Api.Admin, "Monitoramentos/chats?IdPulseira=1&IdIdoso=1&DataInicial=2026-12-01&DataFinal=2026-12-31", "Data..['Saturacao','Id']", "97,93,96,2")]
         [InlineData(Api.Admin, "Monitoramentos/chats?IdPulseira=2&IdIdoso=2&DataInicial=2026-12-01&DataFinal=2026-12-31", "Data.configuracao.Id", "1")]
         [InlineData(Api.Admin, "Monitoramentos/chats?IdPulseira=1&DataInicial=2026-12-01&DataFinal=2027-01-01", "", "BadRequest")]
-        [InlineData(Api.Admin, "Notificacoes?IdosoNome=Ana&Data=2026-12-01T10:15", "Data.list[*]['TipoDescricao','GrupoNotificacao','Cliente','Empresa']", "Queda,1,Maria Souza,Cuidar Bem Ltda")]
+        [InlineData(Api.Admin, "Notificacoes?IdosoNome=Ana&Data=2026-12-01T10:00", "Data.list[*]['TipoDescricao','GrupoNotificacao','Cliente','Empresa']", "Queda,1,Maria Souza,Cuidar Bem Ltda")]
         [InlineData(Api.Admin, "Notificacoes?GrupoNotificacao=Avisos", "Data.list[*].Tipo", "6,5")]
         [InlineData(Api.Admin, "Notificacoes?GrupoNotificacao=Alerta&IdosoId=1&Data=2026-12-02", "Data.total", "1")]
         [InlineData(Api.Admin, "Notificacoes?TipoDeNotificacao=Aviso_Estar_Longe&EmpresaNome=Viver&ClienteNome=Joao", "Data.total", "1")]
