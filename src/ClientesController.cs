@@ -48,7 +48,7 @@ namespace WeltaTra.Web.Api
         {
             var cliente = viewModel.Map().To<Cliente>();
             var cliAtual = _context.Clientes.AsNoTracking().FirstOrDefault(q => q.Id == viewModel.Id);
-            cliente.Senha = !string.IsNullOrEmpty(viewModel.Senha) ? viewModel.Senha.Encrypt() : cliAtual.Senha;
+            cliente.Senha = !string.IsNullOrEmpty(viewModel.Senha) ? viewModel.Senha.Encrypt() : cliAtual?.Senha;
             if (cliAtual != null)
                 cliente.Empresa_Id = cliAtual.Empresa_Id;
             _salvador.Salvar(cliente);

@@ -47,7 +47,7 @@ namespace WeltaTra.Web.Api
         {
             var empresa = viewModel.Map().To<Empresa>();
             var empAtual = _context.Empresas.AsNoTracking().FirstOrDefault(q => q.Id == viewModel.Id);            
-            empresa.Senha = !string.IsNullOrEmpty(viewModel.Senha) ? viewModel.Senha.Encrypt() : empAtual.Senha;            
+            empresa.Senha = !string.IsNullOrEmpty(viewModel.Senha) ? viewModel.Senha.Encrypt() : empAtual?.Senha;            
             empresa.Master = TipoUsuario.Empresa;
             _salvador.Salvar(empresa);
             return Success("Empresa salvo com sucesso", null);

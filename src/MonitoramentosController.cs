@@ -80,7 +80,7 @@ namespace WeltaTra.Web.Api
 
         private double Intervalo(PulseiraFilter filter)
         {
-            return (filter.DataFinal.Value - filter.DataInicial.Value).TotalDays;
+            return (filter.DataFinal - filter.DataInicial)?.TotalDays ?? 0;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace WeltaTra.Web.Api
 
             entidade.Senha = !string.IsNullOrEmpty(viewModel.Senha)
                 ? PasswordHelper.Encrypt(viewModel.Senha)
-                : usuario.Senha;
+                : usuario?.Senha;
 
             _context.Usuarios.AddOrUpdate(entidade);
             _context.SaveChanges();
