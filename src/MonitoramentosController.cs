@@ -42,7 +42,7 @@ namespace WeltaTra.Web.Api
 
         [HttpGet]
         [Route("~/api/Monitoramentos/chats")]
-        public IHttpActionResult Chats([FromUri]PulseiraFilter filter)
+        public IHttpActionResult Graficos([FromUri]PulseiraFilter filter)
         {
             var periodoMaximo = 30;
 

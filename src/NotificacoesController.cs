@@ -115,12 +115,12 @@ namespace WeltaTra.Web.Api
 
             var query = _context.Notificacoes.AsNoTracking();
             var qNotificacoes = query.Where(x => x.IdIdoso == filter.IdosoId && x.Tipo == filter.TipoDeNotificacao);
-                var datatime = filter.Search.ToDateTimeOrNull();
+                var data = filter.Search.ToDateTimeOrNull();
 
-                if (!String.IsNullOrEmpty(filter.Search) && datatime.HasValue)
-                    qNotificacoes = qNotificacoes.Where(x => DbFunctions.TruncateTime(x.Data) == datatime);
+                if (!String.IsNullOrEmpty(filter.Search) && data.HasValue)
+                    qNotificacoes = qNotificacoes.Where(x => DbFunctions.TruncateTime(x.Data) == data);
 
-                if (!String.IsNullOrEmpty(filter.Search) && !datatime.HasValue)
+                if (!String.IsNullOrEmpty(filter.Search) && !data.HasValue)
                     qNotificacoes = qNotificacoes.Where(x => x.Texto.Contains(filter.Search));
 
                 #endregion

@@ -118,9 +118,9 @@ namespace WeltaTra.Web.Api
 
                 var contentPost = new StringContent(json, Encoding.UTF8, "application/json");
 
-                var balanceResult = await client.PostAsync(endPoint, contentPost);
+                var resposta = await client.PostAsync(endPoint, contentPost);
 
-                if (!balanceResult.IsSuccessStatusCode)
+                if (!resposta.IsSuccessStatusCode)
                 {
                     return Error("Não foi enviada mensagem ao servidor");
                 }
@@ -146,9 +146,9 @@ namespace WeltaTra.Web.Api
             {
                 var endPoint = _urlApi + "/Pulseiras/Resetar/" + pulseira.Imei;
 
-                var balanceResult = await client.PostAsync(endPoint, null);
+                var resposta = await client.PostAsync(endPoint, null);
 
-                if (!balanceResult.IsSuccessStatusCode)
+                if (!resposta.IsSuccessStatusCode)
                 {
                     return Error("Não foi enviada mensagem ao servidor");
                 }
