@@ -23,18 +23,16 @@ namespace WeltaTra.Web.Api
         [Route]
         public IHttpActionResult Get(int id)
         {
-            var c = _context.Configuracoes.AsNoTracking().FirstOrDefault(q => q.IdIdoso == null) ?? new Configuracao();
-
-            return Map<ConfiguracaoViewModel>(c);
+            return Map<ConfiguracaoViewModel>(_context.Configuracoes.AsNoTracking().FirstOrDefault(q => q.IdIdoso == null) ?? new Configuracao());
         }
 
         [HttpPost]
         [Route]
         public IHttpActionResult Save([FromBody]ConfiguracaoViewModel viewModel)
         {
-            var c = AutoMapperHelper.Map(viewModel).To<Configuracao>();
+            var configuracao = AutoMapperHelper.Map(viewModel).To<Configuracao>();
 
-            _context.Configuracoes.AddOrUpdate(c);
+            _context.Configuracoes.AddOrUpdate(configuracao);
             _context.SaveChanges();
 
             return Success("Configuração salva com sucesso");

@@ -60,8 +60,7 @@ namespace WeltaTra.Web.Api
                 return Error("Senha atual inválida.");
             }
 
-            var senhaCriptografada = PasswordHelper.Encrypt(model.NovaSenha);
-            user.Senha = senhaCriptografada;
+            user.Senha = PasswordHelper.Encrypt(model.NovaSenha);
             _context.Usuarios.AddOrUpdate(user);
             _context.SaveChanges();
 

@@ -12,8 +12,7 @@ namespace WeltaTra.Web.Api
         [Route]
         public IHttpActionResult Get([FromUri]BancoDadosViewModel vw)
         {
-            var stringCriptografada = Settings.GerarStringConexaoCriptografada(vw.Server, vw.Banco, vw.Usuario, vw.Senha);
-            return Ok(stringCriptografada);
+            return Ok(Settings.GerarStringConexaoCriptografada(vw.Server, vw.Banco, vw.Usuario, vw.Senha));
         }
 
         [HttpPost]

@@ -32,9 +32,7 @@ namespace WeltaTra.Web.Api
         {
             #region Consulta
 
-            var query = _context.Notificacoes.AsNoTracking();
-
-            var qNotificacoes = query.Where(_UsuarioSessao.VerificaPermissaoNotificacao());            
+            var qNotificacoes = _context.Notificacoes.AsNoTracking().Where(_UsuarioSessao.VerificaPermissaoNotificacao());            
 
             #endregion
 
@@ -113,8 +111,7 @@ namespace WeltaTra.Web.Api
             filter.ItemsPerPage = 12;
             #region Consulta
 
-            var query = _context.Notificacoes.AsNoTracking();
-            var qNotificacoes = query.Where(x => x.IdIdoso == filter.IdosoId && x.Tipo == filter.TipoDeNotificacao);
+            var qNotificacoes = _context.Notificacoes.AsNoTracking().Where(x => x.IdIdoso == filter.IdosoId && x.Tipo == filter.TipoDeNotificacao);
                 var data = filter.Search.ToDateTimeOrNull();
 
                 if (!String.IsNullOrEmpty(filter.Search) && data.HasValue)
@@ -134,8 +131,7 @@ namespace WeltaTra.Web.Api
         [Route("~/api/Notificacoes/Idoso")]
         public IHttpActionResult GetIdoso([FromUri] NotificacaoFilter filter)
         {
-            var query = _context.Idosos.AsNoTracking();
-            var pulseira = query.Where(x => x.Id == filter.IdosoId)
+            var pulseira = _context.Idosos.AsNoTracking().Where(x => x.Id == filter.IdosoId)
                 .Select(q=> new IdosoPulseiraViewModel()
             {
                 Nome = q.Nome,

@@ -106,12 +106,10 @@ namespace WeltaTra.Web.Api
             if (usuario != null && usuario.Email == email)
                 return Success(true);
 
-            var value = _context.Usuarios
+            return Success(_context.Usuarios
                         .AsNoTracking()
                         .Where(q => !q.Excluido)
-                        .All(q => q.Email != email);
-
-            return Success(value);
+                        .All(q => q.Email != email));
         }
     }
 }
